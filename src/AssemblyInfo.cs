@@ -1,0 +1,16 @@
+using Sage.Configuration;
+using System.Reflection;
+using System.Resources;
+using System.Runtime.CompilerServices;
+
+[assembly: AssemblyVersion("13.1.0.0")]
+[assembly: LicensedOutputAssembly("Sage.SourceCode")]
+
+[assembly: AssemblyDescription("Sage ERP Accpac Logging Subsystem")]
+[assembly: AssemblyTitle("Sage.Logging")]
+[assembly: AssemblyKeyFileAttribute(@"..\Open\Source\Sage.Sfw.pub.snk")]
+[assembly: AssemblyDelaySignAttribute(true)]
+
+[assembly: Sage.Resources.GeneratedResx("Sage.Logging.Internal.General", "General", "Sage.Logging.Internal.Resources")]
+
+[assembly: InternalsVisibleTo("Sage.LS1.Logging.UnitTest")]
