@@ -8,8 +8,10 @@ using System.Runtime.CompilerServices;
 
 [assembly: AssemblyDescription("Sage ERP Accpac Logging Subsystem")]
 [assembly: AssemblyTitle("Sage.Logging")]
+#if STRONG_NAME
 [assembly: AssemblyKeyFileAttribute(@"..\Open\Source\Sage.Sfw.pub.snk")]
 [assembly: AssemblyDelaySignAttribute(true)]
+#endif
 
 [assembly: Sage.Resources.GeneratedResx("Sage.Logging.Internal.General", "General", "Sage.Logging.Internal.Resources")]
 

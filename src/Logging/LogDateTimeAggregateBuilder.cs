@@ -37,8 +37,8 @@ namespace Sage.Logging
 			ArgumentValidator.ValidateNonNullReference(entityService, "entityService", "LogDataTimeAggregateBuilder.BuildEntityData");
 
 			DataSet ds = entityService.GetEntity(
-                Constants.LogEntityName,
-                Constants.Log_UI_Grid_NoBuilder, 
+                Internal.Constants.LogEntityName,
+                Internal.Constants.Log_UI_Grid_NoBuilder, 
                 parameters,
                 sessionState,
                 readOnly, 
@@ -68,8 +68,8 @@ namespace Sage.Logging
                     parameters["@WhereClause"] = whereClause;
 
                     DataSet ds1 = entityService.GetEntity(
-                        Constants.LogEntityName,
-                        Constants.Log_UI_Grid_NoBuilder,
+                        Internal.Constants.LogEntityName,
+                        Internal.Constants.Log_UI_Grid_NoBuilder,
                         parameters,
                         sessionState,
                         readOnly,
@@ -97,7 +97,7 @@ namespace Sage.Logging
                 }
              
 
-			using (DataTable t = ds.Tables[Constants.LogEntityName])
+			using (DataTable t = ds.Tables[Internal.Constants.LogEntityName])
 			{
 				// CreatedOn is added to the fresh result so the grid can show and sort one
 				// timestamp.

@@ -159,9 +159,7 @@ namespace Sage.Logging
 		/// <param name="severity">one of the logging severities</param>
 		public LogEntry(string message, LogType logType, LogSeverity severity)
 		{
-			// Validates the literal "message" rather than the parameter, so an empty message only
-			// fails later, inside Create.
-			ArgumentValidator.ValidateNonEmptyString("message", "message", "LogEntry ctor");
+			ArgumentValidator.ValidateNonEmptyString(message, "message", "LogEntry ctor");
 
 			_logType = logType;
 			_logSeverity = severity;

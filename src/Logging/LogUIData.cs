@@ -1,6 +1,5 @@
 using System.Data;
 using Sage.Logging.Internal;
-using Sage.LS1.Core;
 using Sage.Diagnostics;
 using Sage.AOF;
 using System;

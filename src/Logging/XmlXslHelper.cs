@@ -62,11 +62,11 @@ namespace Sage.Logging
         /// <returns></returns>
         public static string TransformStringWithFileToString(string xmlData, string xslFilePath)
         {
-            string method = Constants.MethodXmlXslHelperTransformStringWithFileToString;
+            string method = Internal.Constants.MethodXmlXslHelperTransformStringWithFileToString;
             // Both strings are checked before anything is loaded, so a missing argument fails with
             // the validator's message and not inside Load.
-            ArgumentValidator.ValidateNonEmptyString(xmlData, Constants.ParamXmlData, method);
-            ArgumentValidator.ValidateNonEmptyString(xslFilePath, Constants.ParamXslStyleSheet, method);
+            ArgumentValidator.ValidateNonEmptyString(xmlData, Internal.Constants.ParamXmlData, method);
+            ArgumentValidator.ValidateNonEmptyString(xslFilePath, Internal.Constants.ParamXslStyleSheet, method);
 
             XslCompiledTransform t = new XslCompiledTransform();
             t.Load(xslFilePath);
@@ -83,10 +83,10 @@ namespace Sage.Logging
         /// <param name="outputFilePath">The xml output file</param>
 		public static void TransformStringWithFileToFile(string xmlData, string xslFilePath, string outputFilePath)
 		{
-            string method = Constants.MethodXmlXslHelperTransformStringWithFileToFile;
-            ArgumentValidator.ValidateNonEmptyString(xmlData, Constants.ParamXmlData, method);
-            ArgumentValidator.ValidateNonEmptyString(xslFilePath, Constants.ParamXslStyleSheet, method);
-            ArgumentValidator.ValidateNonEmptyString(outputFilePath, Constants.ParamOutputFileName, method);
+            string method = Internal.Constants.MethodXmlXslHelperTransformStringWithFileToFile;
+            ArgumentValidator.ValidateNonEmptyString(xmlData, Internal.Constants.ParamXmlData, method);
+            ArgumentValidator.ValidateNonEmptyString(xslFilePath, Internal.Constants.ParamXslStyleSheet, method);
+            ArgumentValidator.ValidateNonEmptyString(outputFilePath, Internal.Constants.ParamOutputFileName, method);
 
             StringReader swReader = new StringReader(xmlData);
 
@@ -120,10 +120,10 @@ namespace Sage.Logging
 		/// <param name="outputFileName">The output file name</param>
 		public static void TransformToFile(string xmlData, string xslStyleSheet, string outputFileName)
 		{
-            string method = Constants.MethodXmlXslHelperTransformToFile;
-            ArgumentValidator.ValidateNonEmptyString(xmlData, Constants.ParamXmlData, method);
-            ArgumentValidator.ValidateNonEmptyString(xslStyleSheet, Constants.ParamXslStyleSheet, method);
-            ArgumentValidator.ValidateNonEmptyString(outputFileName, Constants.ParamOutputFileName, method);
+            string method = Internal.Constants.MethodXmlXslHelperTransformToFile;
+            ArgumentValidator.ValidateNonEmptyString(xmlData, Internal.Constants.ParamXmlData, method);
+            ArgumentValidator.ValidateNonEmptyString(xslStyleSheet, Internal.Constants.ParamXslStyleSheet, method);
+            ArgumentValidator.ValidateNonEmptyString(outputFileName, Internal.Constants.ParamOutputFileName, method);
 
             StringReader swdrReader = new StringReader(xmlData);
             XPathDocument myXPathDoc = new XPathDocument(XmlReader.Create(swdrReader));
@@ -152,9 +152,9 @@ namespace Sage.Logging
 		/// <param name="xslStyleSheet">The xslstylesheet string</param>
 		public static string TransformToString(string xmlData, string xslStyleSheet)
 		{
-            string method = Constants.MethodXmlXslHelperTransformToFile;
-            ArgumentValidator.ValidateNonEmptyString(xmlData, Constants.ParamXmlData, method);
-            ArgumentValidator.ValidateNonEmptyString(xslStyleSheet, Constants.ParamXslStyleSheet, method);
+            string method = Internal.Constants.MethodXmlXslHelperTransformToFile;
+            ArgumentValidator.ValidateNonEmptyString(xmlData, Internal.Constants.ParamXmlData, method);
+            ArgumentValidator.ValidateNonEmptyString(xslStyleSheet, Internal.Constants.ParamXslStyleSheet, method);
 
             StringReader swdrReader = new StringReader(xmlData);
             XPathDocument myXPathDoc = new XPathDocument(XmlReader.Create(swdrReader));

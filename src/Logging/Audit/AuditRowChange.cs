@@ -5,6 +5,8 @@ using Sage.Logging.Internal;
 
 namespace Sage.Logging.Audit
 {
+    using Constants = Sage.Logging.Internal.Constants;
+
     /// <summary>
     /// Use to create an XML string which can be used as the Details of a LogEntry.
     /// The XML is displayed  as an HTML grid similar to a spreadsheet.
@@ -265,10 +267,9 @@ namespace Sage.Logging.Audit
 
         string CreateXmlImpl(bool includeReason)
         {
-            // The current row is queued but not cleared, so a second CreateXml call queues it
-            // again and outputs it twice.
-            if (!(null == _row) && !_row.IsEmpty())
-                _rows.Enqueue(_row);
+            // The current row is queued once and a new row takes its place, so a second CreateXml
+            // call gives the same XML.
+            NewRow();
 
             // With no non-empty rows the result is an empty string, not an empty XML document.
             if (0 == _rows.Count)

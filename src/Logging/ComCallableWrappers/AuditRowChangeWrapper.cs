@@ -75,7 +75,7 @@ namespace Sage.Logging.ComCallableWrappers
         public string CreateXml()
         {
             // Returns an empty string when no row has keys or changed columns. Calling it twice
-            // queues the current row again.
+            // gives the same XML.
             return _audit.CreateXml();
         }
 

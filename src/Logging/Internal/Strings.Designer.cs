@@ -102,7 +102,7 @@ namespace Sage.Logging.Internal {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {0] is not a known LOG_TYPE..
+        ///   Looks up a localized string similar to {0} is not a known LOG_TYPE..
         /// </summary>
         internal static string LogTypeUnknownFormat {
             get {
