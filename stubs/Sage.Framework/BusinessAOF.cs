@@ -1,6 +1,5 @@
 // Stand-in for the suite's Sage.Business.AOF assembly (entity service, builders, list providers):
 // only the members that Sage.Logging uses.
-using System;
 using System.Collections;
 using System.Data;
 using Sage.AOF;
@@ -44,7 +43,7 @@ namespace Sage.Business.AOF
     {
         public static IEntityService Create(ISession session)
         {
-            throw new NotImplementedException();
+            return new EntityService();
         }
     }
 
