@@ -69,5 +69,17 @@ namespace Sage.Business.AOF
         protected abstract string EntityName { get; }
         protected abstract string OperationSet { get; }
         protected abstract string VisibleColumns { get; }
+
+        /// <summary>
+        /// Fetches the list as the suite's list controls do: the entity's operation set, in a table
+        /// named MetaDataTableName.
+        /// </summary>
+        public DataTable GetList()
+        {
+            IEntityService entityService = EntityServiceFactory.Create(SessionFactoryLoader.GetSession());
+            DataTable list = entityService.GetEntity(EntityName, OperationSet, true).Tables[0];
+            list.TableName = MetaDataTableName;
+            return list;
+        }
     }
 }
