@@ -1,5 +1,6 @@
 // Stand-in for the suite's Sage.Messaging assembly: only the members that Sage.Logging uses.
-using System;
+using System.IO;
+using System.Xml.XPath;
 
 namespace Sage.Messaging
 {
@@ -29,21 +30,47 @@ namespace Sage.Messaging
         string Value { get; }
     }
 
+    /// <summary>
+    /// Reads a type descriptor whose root element names the message in its MessageId attribute,
+    /// for example &lt;Message MessageId="CreateLogEntry"&gt;&lt;LogMessage&gt;...&lt;/LogMessage&gt;&lt;/Message&gt;.
+    /// </summary>
     public class MessageTypeDescriptorReader : IMessageTypeDescriptorReader
     {
+        private readonly XPathNavigator _descriptor;
+
         public MessageTypeDescriptorReader(string xmlTypeDescriptor)
         {
-            throw new NotImplementedException();
+            _descriptor = new XPathDocument(new StringReader(xmlTypeDescriptor)).CreateNavigator();
         }
 
         public string MessageId
         {
-            get { throw new NotImplementedException(); }
+            get { return _descriptor.Evaluate("string(/*/@MessageId)") as string; }
         }
 
         public IMessageTypeDescriptorIterator Select(string xpath)
         {
-            throw new NotImplementedException();
+            return new Iterator(_descriptor.Select(xpath));
+        }
+
+        private class Iterator : IMessageTypeDescriptorIterator
+        {
+            private readonly XPathNodeIterator _nodes;
+
+            public Iterator(XPathNodeIterator nodes)
+            {
+                _nodes = nodes;
+            }
+
+            public bool MoveNext()
+            {
+                return _nodes.MoveNext();
+            }
+
+            public string Value
+            {
+                get { return _nodes.Current.Value; }
+            }
         }
     }
 }
