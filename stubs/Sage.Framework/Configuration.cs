@@ -5,7 +5,7 @@ using System.IO;
 namespace Sage.Configuration
 {
     /// <summary>
-    /// Marks an assembly as the licensed output of a product; the stand-in only holds the name.
+    /// Marks an assembly as the licensed output of a product; the stand-in is a marker only.
     /// </summary>
     [AttributeUsage(AttributeTargets.Assembly)]
     public sealed class LicensedOutputAssemblyAttribute : Attribute
