@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Sage.Logging;
 using Sage.Logging.ComCallableWrappers;
 
 namespace Sage.Logging.Example
