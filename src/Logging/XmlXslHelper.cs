@@ -103,7 +103,7 @@ namespace Sage.Logging
 			XmlWriterSettings outputSettings = myXslTrans.OutputSettings;
 				
 			// An existing file at this path is overwritten.
-			XmlWriter myWriter = XmlWriter.Create(outputFilePath, outputSettings);
+			using XmlWriter myWriter = XmlWriter.Create(outputFilePath, outputSettings);
 			
 			myXslTrans.Transform(myXPathDoc, myWriter);
 
@@ -138,7 +138,7 @@ namespace Sage.Logging
 				
 			XmlWriterSettings outputSettings = myXslTrans.OutputSettings;
 				
-			XmlWriter myWriter = XmlWriter.Create(outputFileName, outputSettings);
+			using XmlWriter myWriter = XmlWriter.Create(outputFileName, outputSettings);
 			
 			myXslTrans.Transform(myXPathDoc, myWriter);
 

@@ -31,7 +31,7 @@ namespace Sage.Logging.Internal
 				if (File.Exists(path))
 				{
 					XmlSerializer serializer = new XmlSerializer(typeof(DetailsInformationSettings));
-					XmlTextReader reader = new XmlTextReader(path);
+					using XmlTextReader reader = new XmlTextReader(path);
 					DetailsInformationSettings settings = (DetailsInformationSettings)serializer.Deserialize(reader);
 					reader.Close();
 					return settings;

@@ -60,7 +60,7 @@ namespace Sage.Logging.Internal
                 // The file's root element must match the class name, since no root attribute
                 // overrides it.
                 XmlSerializer serializer = new XmlSerializer(typeof(SessionMappingInformationSet));
-                XmlTextReader reader = new XmlTextReader(path);
+                using XmlTextReader reader = new XmlTextReader(path);
                 SessionMappingInformationSet sessionMappingSetInfo = (SessionMappingInformationSet) serializer.Deserialize(reader);
                 reader.Close();
 
