@@ -26,11 +26,11 @@ namespace Sage.Logging
             ArgumentValidator.ValidateNonNullReference(transform, "transform", "XslHelper.TransformInMemory");
 
             StringBuilder outputResult = new StringBuilder();
-            StringReader swReader = new StringReader(xmlData);
-            XmlReader reader = XmlReader.Create(swReader);
+            StringReader xmlDataReader = new StringReader(xmlData);
+            XmlReader reader = XmlReader.Create(xmlDataReader);
             XmlWriter writer = XmlWriter.Create(outputResult);
             transform.Transform(reader, writer);
-            swReader.Close();
+            xmlDataReader.Close();
 
             return outputResult.ToString();
         }
@@ -46,10 +46,10 @@ namespace Sage.Logging
             // The stylesheet is compiled from the string, and the transform then runs through the
             // same path as a caller-supplied XslCompiledTransform.
             XslCompiledTransform t = new XslCompiledTransform();
-            StringReader xslSR = new StringReader(xslTransform);
-            t.Load(XmlReader.Create(xslSR));
+            StringReader styleSheetStringReader = new StringReader(xslTransform);
+            t.Load(XmlReader.Create(styleSheetStringReader));
             string results = TransformStringWithCompiledTransformToString(xmlData, t);
-            xslSR.Close();
+            styleSheetStringReader.Close();
 
             return results;
         }
@@ -88,11 +88,11 @@ namespace Sage.Logging
             ArgumentValidator.ValidateNonEmptyString(xslFilePath, Internal.Constants.ParamXslStyleSheet, method);
             ArgumentValidator.ValidateNonEmptyString(outputFilePath, Internal.Constants.ParamOutputFileName, method);
 
-            StringReader swReader = new StringReader(xmlData);
+            StringReader xmlDataReader = new StringReader(xmlData);
 
 			// The input is parsed into a read-only XPathDocument, which is the store XSLT
 			// navigates.
-			XPathDocument myXPathDoc = new XPathDocument(XmlReader.Create(swReader));
+			XPathDocument myXPathDoc = new XPathDocument(XmlReader.Create(xmlDataReader));
             
 			XslCompiledTransform myXslTrans = new XslCompiledTransform();
             
@@ -125,16 +125,16 @@ namespace Sage.Logging
             ArgumentValidator.ValidateNonEmptyString(xslStyleSheet, Internal.Constants.ParamXslStyleSheet, method);
             ArgumentValidator.ValidateNonEmptyString(outputFileName, Internal.Constants.ParamOutputFileName, method);
 
-            StringReader swdrReader = new StringReader(xmlData);
-            XPathDocument myXPathDoc = new XPathDocument(XmlReader.Create(swdrReader));
-            StringReader swsrReader = new StringReader(xslStyleSheet);
-            XmlTextReader srReader = new XmlTextReader(swsrReader);
+            StringReader xmlDataReader = new StringReader(xmlData);
+            XPathDocument myXPathDoc = new XPathDocument(XmlReader.Create(xmlDataReader));
+            StringReader styleSheetStringReader = new StringReader(xslStyleSheet);
+            XmlTextReader styleSheetReader = new XmlTextReader(styleSheetStringReader);
             // With no resolver, external DTDs and entities referenced in the stylesheet text are
             // not fetched while it is read.
-            srReader.XmlResolver = null;
+            styleSheetReader.XmlResolver = null;
             XslCompiledTransform myXslTrans = new XslCompiledTransform();
             
-            myXslTrans.Load(srReader);
+            myXslTrans.Load(styleSheetReader);
 				
 			XmlWriterSettings outputSettings = myXslTrans.OutputSettings;
 				
@@ -156,14 +156,14 @@ namespace Sage.Logging
             ArgumentValidator.ValidateNonEmptyString(xmlData, Internal.Constants.ParamXmlData, method);
             ArgumentValidator.ValidateNonEmptyString(xslStyleSheet, Internal.Constants.ParamXslStyleSheet, method);
 
-            StringReader swdrReader = new StringReader(xmlData);
-            XPathDocument myXPathDoc = new XPathDocument(XmlReader.Create(swdrReader));
-            StringReader swsrReader = new StringReader(xslStyleSheet);
-            XmlTextReader srReader = new XmlTextReader(swsrReader);
-            srReader.XmlResolver = null;
+            StringReader xmlDataReader = new StringReader(xmlData);
+            XPathDocument myXPathDoc = new XPathDocument(XmlReader.Create(xmlDataReader));
+            StringReader styleSheetStringReader = new StringReader(xslStyleSheet);
+            XmlTextReader styleSheetReader = new XmlTextReader(styleSheetStringReader);
+            styleSheetReader.XmlResolver = null;
             XslCompiledTransform myXslTrans = new XslCompiledTransform();
 
-			myXslTrans.Load(srReader);
+			myXslTrans.Load(styleSheetReader);
 			
 			// The text writer is created with the current culture as its format provider.
 			StringWriter myWriter = new StringWriter(System.Globalization.CultureInfo.CurrentCulture);

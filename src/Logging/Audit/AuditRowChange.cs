@@ -323,12 +323,12 @@ namespace Sage.Logging.Audit
                 xml.WriteEndElement();
 
                 xml.WriteStartElement(Constants.ChangedColumns);
-                foreach (var key in row._changedColumns)
+                foreach (var column in row._changedColumns)
                 {
                     xml.WriteStartElement(Constants.Column);
-                    xml.WriteElementString(Constants.Name, key.Key);
-                    xml.WriteElementString(Constants.OldValue, key.Value.OldValue);
-                    xml.WriteElementString(Constants.NewValue, key.Value.NewValue);
+                    xml.WriteElementString(Constants.Name, column.Key);
+                    xml.WriteElementString(Constants.OldValue, column.Value.OldValue);
+                    xml.WriteElementString(Constants.NewValue, column.Value.NewValue);
                     xml.WriteEndElement();
                 }
 

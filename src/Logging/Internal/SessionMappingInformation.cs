@@ -17,14 +17,14 @@ namespace Sage.Logging.Internal
 		/// The collection is created here and exposed without a setter; XmlSerializer fills such a
 		/// collection by adding items to it.
 		/// </summary>
-		Collection<SessionMappingInformation> _globalInformationSets = new Collection<SessionMappingInformation>();
+		Collection<SessionMappingInformation> _sessionMappingInformationSets = new Collection<SessionMappingInformation>();
 
         /// <summary>
         /// Property returns a collection of SessionMappingInformation
         /// </summary>
 		public Collection<SessionMappingInformation> SessionMappingInformationSets
 		{
-			get { return _globalInformationSets; }
+			get { return _sessionMappingInformationSets; }
 		}
 
         /// <summary>
