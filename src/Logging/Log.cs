@@ -202,8 +202,7 @@ namespace Sage.Logging
             }
             catch (Exception e)
             {
-                string msg = Strings.UpdateEnabledStateError;
-                throw new LoggingException(msg, e);
+                throw new LoggingException(Strings.UpdateEnabledStateError, e);
             }
         }
 

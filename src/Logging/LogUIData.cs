@@ -68,9 +68,7 @@ namespace Sage.Logging
 		/// </summary>
 		public static DataSet LogTypeSetupSelect(TaskSession taskSession)
 		{
-			DataSet logDS = LogData.LogTypeSetupSelect(taskSession);
-
-			return logDS;
+			return LogData.LogTypeSetupSelect(taskSession);
 		}
 
 		/// <summary>
@@ -87,8 +85,7 @@ namespace Sage.Logging
 			{
 				// Any failure is rethrown as a LoggingException with a localized message and the
 				// original as inner exception.
-				string msg = Strings.UpdateEnabledStateError;
-				throw new LoggingException(msg, e);
+				throw new LoggingException(Strings.UpdateEnabledStateError, e);
 			}
 		}
 	}

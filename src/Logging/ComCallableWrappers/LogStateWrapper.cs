@@ -13,8 +13,7 @@ namespace Sage.Logging.ComCallableWrappers
 
         public bool IsEnabled(LogType logType)
         {
-            bool isEnabled = Log.GetEnabledState(logType);
-            return isEnabled;
+            return Log.GetEnabledState(logType);
         }
 
         #endregion

@@ -24,8 +24,6 @@ namespace Sage.Logging.Internal
         private const string _logTypeGetOne = "LogTypeGetOne";
         private const string _logTypeSetup = "LogTypeSetup";
 
-        private static Assembly loggingAssembly = null;
-
         private static IQuickLogEntry logger = null;
         private static void LoadLogger()
         {
@@ -61,7 +59,7 @@ namespace Sage.Logging.Internal
         public static string LogCreateEntry(LogEntry le)
         {
             LoadLogger();
-            string logId = logger.Log
+            return logger.Log
                 (
                 le.Task,
                 le.Message,
@@ -70,7 +68,6 @@ namespace Sage.Logging.Internal
                 (int)le.Severity,
                 (le.DetailsStyleSheetIdWasSet)  ? le.DetailsStyleSheetId : ""
                 );
-            return logId;
         }
 
 
@@ -150,8 +147,7 @@ namespace Sage.Logging.Internal
             IEntityService es = EntityServiceFactory.Create(GetSession());
             Hashtable entityParams = new Hashtable();
             entityParams.Add("@logId", logId);
-            DataSet ds = es.GetEntity(Constants.LogEntityName, "Log_UI-Details-OneRow", entityParams, false);
-            return ds;
+            return es.GetEntity(Constants.LogEntityName, "Log_UI-Details-OneRow", entityParams, false);
         }
 
         public static DataSet LogSelectDetailsForOneRow(string logId)
@@ -159,8 +155,7 @@ namespace Sage.Logging.Internal
             IEntityService es = EntityServiceFactory.Create(GetSession());
             Hashtable entityParams = new Hashtable();
             entityParams.Add("@LogId", logId);
-            DataSet ds = es.GetEntity(Constants.LogEntityName, "Log_UI-Details-StyleSheet", entityParams, false);
-            return ds;
+            return es.GetEntity(Constants.LogEntityName, "Log_UI-Details-StyleSheet", entityParams, false);
         }
 
         public static DataSet LogSelectLogType(int logTypeId)
@@ -168,8 +163,7 @@ namespace Sage.Logging.Internal
             IEntityService es = EntityServiceFactory.Create(GetSession());
             Hashtable entityParams = new Hashtable();
             entityParams.Add("@LogTypeIdFK", logTypeId);
-            DataSet ds = es.GetEntity(Constants.LogEntityName, _logUpdate, entityParams, false);
-            return ds;
+            return es.GetEntity(Constants.LogEntityName, _logUpdate, entityParams, false);
         }
 
         public static void LogEntryUpdateOne(DataSet ds, int logTypeId)
@@ -192,8 +186,7 @@ namespace Sage.Logging.Internal
             string detailsFilePath = DetailsFilePath(logId);
             details = CryptoSerializer.DecryptBinaryFileToString(detailsFilePath, cryptoAlg, keyBytes, ivBytes);
 
-            bool gotDetails = details.Length > 0;
-            return gotDetails;
+            return details.Length > 0;
         }
 
         private static string DetailsFilePath(string logId)
@@ -207,8 +200,7 @@ namespace Sage.Logging.Internal
                 Directory.CreateDirectory(fileFolder);
             }
 
-            string filePath = Path.Combine(fileFolder, fileName);
-            return filePath;
+            return Path.Combine(fileFolder, fileName);
         }
 
         private static string StyleSheetFilePath(string styleSheetId)
@@ -217,8 +209,7 @@ namespace Sage.Logging.Internal
 
             string styleSheetFolder = DetailsInfo.StyleSheetFolder;
 
-            string filePath = Path.Combine(styleSheetFolder, fileName);
-            return filePath;
+            return Path.Combine(styleSheetFolder, fileName);
         }
 
         #endregion
@@ -241,15 +232,13 @@ namespace Sage.Logging.Internal
                 DataTable dt = ds.Tables[0];
                 if (dt != null)
                 {
-                    int rowCount = dt.Rows.Count;
-                    if (rowCount != 1)
+                    if (dt.Rows.Count != 1)
                     {
-                        string msg = String.Format(
+                        throw new LoggingException(String.Format(
                             Thread.CurrentThread.CurrentCulture
                             , Strings.LogTypeInvalidFormat
                             , (int)logType
-                            );
-                        throw new LoggingException(msg);
+                            ));
                     }
                 }
             }
@@ -259,8 +248,7 @@ namespace Sage.Logging.Internal
         public static bool LogTypeSelected(LogType logType)
         {
             LoadLogger();
-            bool selected = logger.LogTypeSelected((int)logType);
-            return selected;
+            return logger.LogTypeSelected((int)logType);
         }
 
         internal static void LogTypeUpdateOne(DataSet ds)
